@@ -400,8 +400,8 @@ namespace Com.Garlabex.Asn1.Runtime
 			}
 			while (true);
 			
-			// Closes the fragment sequence with the remaining count.
-			buffer.EncodeLengthEOM(length);
+			// Closes the fragment sequence; the terminating zero length depends on the whole length.
+			buffer.EncodeLengthEOM(mValue.Length);
 		}
 
 		/// <summary> 

@@ -29,6 +29,7 @@ namespace Com.Garlabex.Asn1.Runtime
 		}
 		public override void Encode(Asn1PerOutputStream outs)
 		{
+			outs.EncodeSmallNonNegWholeNumber(choiceIndex);
 			outs.EncodeOpenType(mValue, 0, mValue.Length);
 		}
 		public override int Encode(Asn1BerEncodeBuffer buffer, bool explicitTagging)

@@ -92,8 +92,8 @@ namespace Com.Garlabex.Asn1.Runtime
             {
                 DateTime cal = GetTime();
 
-                cal.AddMinutes(-diffMin);
-                cal.AddHours(-diffHour);
+                cal = cal.AddMinutes(-diffMin);
+                cal = cal.AddHours(-diffHour);
 
                 PutInteger(4, cal.Year);
                 PutInteger(2, cal.Month);

@@ -1,5 +1,4 @@
 using System;
-using Com.Garlabex.Utils;
 
 namespace Com.Garlabex.Asn1.Runtime {
 	/// <summary>
