@@ -10,6 +10,7 @@ using Radius.Protocol;
 using System.Security.Cryptography;
 using System.Linq;
 using Com.Garlabex.Asn1.Runtime;
+using Nito.AsyncEx;
 
 namespace Radius.Service
 {
@@ -456,7 +457,7 @@ namespace Radius.Service
 
             }
 
-            var firstCompleted = await TaskEx.WhenAny(ctReceiveEventTask, TaskEx.Delay((int)timeout.TotalMilliseconds));
+            var firstCompleted = await Task.WhenAny(ctReceiveEventTask, Task.Delay((int)timeout.TotalMilliseconds));
             if (firstCompleted == ctReceiveEventTask)
             {
                 // вызываем метод лока и только внутри него даём команду на выход из блокирования
@@ -513,6 +514,7 @@ namespace Radius.Service
             // The mode changes before the server is notified, so SendData works as soon as the
             // server sees the session as ready.
             this.Mode = AdapterConnectionMode.RawStream;
+            Program.server.UpsertAdapterInfo(this.adsInfo);
             Program.server.onBusSessionReady(this);
         }
 

@@ -15,7 +15,6 @@ using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Runtime.Remoting.Messaging;
 using System.Reflection;
-using Microsoft.Runtime.CompilerServices;
 using System.Collections.Concurrent;
 using System.Security.Cryptography.X509Certificates;
 
@@ -76,6 +75,7 @@ namespace Radius.Service
 				//	OPEN DB CONNECTION
 				sqlConnection = new SQLiteConnection(Program.dbConnectionString);
 				sqlConnection.Open();
+				Program.ApplySchema(sqlConnection);
 
 				// REGISTER CONTROL ENDPNT
 				try
@@ -114,6 +114,8 @@ namespace Radius.Service
 					new DateTime(2100, 1, 1), Helper.userServiceIdentityName), Helper.userServiceIdentityName,
 					X509KeyStorageFlags.MachineKeySet);
 				userServiceHost.Credentials.ServiceCertificate.Certificate = srvCertificate;
+				userServiceHost.Credentials.UserNameAuthentication.UserNamePasswordValidationMode = System.ServiceModel.Security.UserNamePasswordValidationMode.Custom;
+				userServiceHost.Credentials.UserNameAuthentication.CustomUserNamePasswordValidator = userValidator;
 
 				// REGISTER ENDPONT
 				ServiceEndpoint userEp = userServiceHost.AddServiceEndpoint(
@@ -381,7 +383,8 @@ namespace Radius.Service
 
 		evtSession [] IRadiusControl.SubscribeSessions()
 		{
-			return new evtSession[] { };
+			lock (busSessions) lock (userSessions)
+				return busSessions.Values.Select(b => b.AsEvent).Cast<evtSession>().Concat(userSessions.Values.Select(u => u.AsEvent)).ToArray();
 		}
 
 		void IRadiusControl.Connect()

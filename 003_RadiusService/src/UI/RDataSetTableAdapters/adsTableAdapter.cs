@@ -5,6 +5,7 @@ using System.Data.SQLite;
 using System.Diagnostics;
 using System.CodeDom.Compiler;
 using System.ComponentModel;
+using System.ComponentModel.Design;
 
 namespace Radius.Service.UI.RDataSetTableAdapters {
     [Designer("Microsoft.VSDesigner.DataSource.Design.TableAdapterDesigner, Microsoft.VSDesigner, Version=10.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a"), DesignerCategory("code"), ToolboxItem(true), DataObjectAttribute(true), HelpKeywordAttribute("vs.data.TableAdapter")]

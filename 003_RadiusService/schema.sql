@@ -1,0 +1,14 @@
+CREATE TABLE IF NOT EXISTS ads (
+	id TEXT NOT NULL PRIMARY KEY,
+	password TEXT NOT NULL,
+	comment TEXT NULL,
+	stHash INTEGER,
+	hwType TEXT,
+	hwSerial INTEGER,
+	hwMfgId INTEGER,
+	lastSeen DATETIME
+);
+CREATE TABLE IF NOT EXISTS user (
+	id TEXT PRIMARY KEY,
+	password TEXT
+);
