@@ -379,6 +379,8 @@ namespace Radius.Service
             // The flag makes repeated calls raise OnConnectionError only once.
             if (this.disconnected == false)
             {
+                // Set before Close: Close completes the pending receive, whose handler calls Disconnect again.
+                this.disconnected = true;
                 try
                 {
                     // The timeout is in seconds and lets queued outgoing data be sent before
@@ -785,10 +787,13 @@ namespace Radius.Service
                     )
                 )
             );
+            // The confirmation is a container, so raw relaying is off while it is awaited, as in UpgradeFirmware.
+            this.Mode = AdapterConnectionMode.AsnDecoder;
             this.SendContainer(cm);
             // Waits for the choice-4 confirmation but leaves the connection open. A timeout
             // disconnects through asyncReceiveContainer.
             await asyncReceiveContainer(TimeSpan.FromSeconds(STD_CONTAINER_WAIT_TIME), 4, "подтверждение перезагрузки устройства");
+            this.Mode = AdapterConnectionMode.RawStream;
         }
     }
 }

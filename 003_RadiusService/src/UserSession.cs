@@ -44,6 +44,7 @@ namespace Radius.Service
 				channel = context.Channel;
 				channel.Closed += channelClosed;
 				channel.Faulted += channelClosed;
+				context.InstanceContext.Closed += channelClosed;
 			}
 			Program.server.onUserSessionReady(this);
 		}
