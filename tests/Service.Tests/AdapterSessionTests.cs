@@ -6,7 +6,6 @@ using System.Linq;
 using System.ServiceModel;
 using System.Text;
 using System.Threading;
-using System.Transactions;
 using Radius.Service.Checksums;
 using Radius.Stubs;
 using Xunit;
@@ -21,27 +20,17 @@ namespace Radius.Service.Tests
 	public class AdapterSessionTests : IDisposable
 	{
 		readonly ServerFixture server;
-		// One control channel for all the tests, as the operator's client keeps one: Mono's net.tcp listener drops a new
-		// connection whose client port equals that of a channel it still holds.
-		static IRadiusControl control;
-		readonly List<ServerEvent> events = new List<ServerEvent>();
 		readonly List<AdapterStub> adapters = new List<AdapterStub>();
 
 		public AdapterSessionTests(ServerFixture server)
 		{
 			this.server = server;
-			if (control == null)
-			{
-				control = ControlClient.Open();
-			}
+			server.Events.Clear();
 		}
 
 		public void Dispose()
 		{
 			adapters.ForEach(a => a.Close());
-			// Mono's WCF leaves an ambient transaction on the thread that opens a host or channel; later tests' SQLite
-			// connections would enlist in it and lock their database.
-			Transaction.Current = null;
 		}
 
 		AdapterStub Start(AdapterStub adapter)
@@ -53,69 +42,31 @@ namespace Radius.Service.Tests
 			return adapter;
 		}
 
-		/// <summary>
-		/// The database outside Mono's WCF ambient transaction (left on the threads that open hosts and channels).
-		/// </summary>
-		static SQLiteConnection Db()
-		{
-			SQLiteConnection c = new SQLiteConnection(Program.dbConnectionString + ";Enlist=False");
-			c.Open();
-			return c;
-		}
-
-		static void Account(string id, string password)
-		{
-			using (SQLiteConnection c = Db())
-			{
-				SQLiteCommand cmd = new SQLiteCommand("INSERT OR REPLACE INTO ads(id, password) VALUES (@id, @password)", c);
-				cmd.Parameters.AddWithValue("@id", id);
-				cmd.Parameters.AddWithValue("@password", password);
-				cmd.ExecuteNonQuery();
-			}
-		}
-
-		static void Until(Func<bool> condition, string what)
-		{
-			DateTime end = DateTime.Now.AddSeconds(10);
-			while (!condition())
-			{
-				Assert.True(DateTime.Now < end, "timed out waiting for " + what);
-				Thread.Sleep(20);
-			}
-		}
-
-		T Event<T>(Func<T, bool> match) where T : ServerEvent
-		{
-			T found = null;
-			Until(() => { events.AddRange(control.FetchEvents()); return (found = events.OfType<T>().FirstOrDefault(match)) != null; }, typeof(T).Name);
-			return found;
-		}
-
-		static string Line(AdapterStub adapter, string part)
+		string Line(AdapterStub adapter, string part)
 		{
 			string found = null;
-			Until(() => { lock (adapter.Lines) return (found = adapter.Lines.FirstOrDefault(l => l.Contains(part))) != null; }, part);
+			server.WaitUntil(() => { lock (adapter.Lines) return (found = adapter.Lines.FirstOrDefault(l => l.Contains(part))) != null; }, part);
 			return found;
 		}
 
 		AdapterStub Ready(string id, int bus = 1)
 		{
-			Account(id, "pw-" + id);
+			server.Account("ads", id, "pw-" + id);
 			AdapterStub adapter = Start(new AdapterStub { Id = id, Password = "pw-" + id, Bus = bus });
-			Event<evtBusSessionReady>(e => e.id == id && e.busId == bus);
+			server.Event<evtBusSessionReady>(e => e.id == id && e.busId == bus);
 			return adapter;
 		}
 
 		[Fact]
 		public void HandshakeMakesBusReadyAndSavesAdapter()
 		{
-			Account("R1", "key1");
+			server.Account("ads", "R1", "key1");
 			Start(new AdapterStub { Id = "R1", Password = "key1", Bus = 2, Type = "ADS98.3", Hash = 0x01020304, Serial = "4321", Maker = "55", Prot = "1", Boot = "0" });
 
-			evtBusSessionReady ready = Event<evtBusSessionReady>(e => e.id == "R1");
+			evtBusSessionReady ready = server.Event<evtBusSessionReady>(e => e.id == "R1");
 			Assert.Equal(new object[] { 2, "ADS98.3", 4321, "1", "0" }, new object[] { ready.busId, ready.typeDescription, ready.serialNo, ready.protSwState, ready.bootSwState });
-			Assert.Contains(control.SubscribeSessions(), s => s is evtBusSessionReady && ((evtBusSessionReady)s).id == "R1");
-			using (SQLiteConnection c = Db())
+			Assert.Contains(server.Control.SubscribeSessions(), s => s is evtBusSessionReady && ((evtBusSessionReady)s).id == "R1");
+			using (SQLiteConnection c = server.Db())
 			{
 				using (SQLiteDataReader row = new SQLiteCommand("SELECT hwType, hwSerial, hwMfgId, stHash, lastSeen FROM ads WHERE id = 'R1'", c).ExecuteReader())
 				{
@@ -131,30 +82,30 @@ namespace Radius.Service.Tests
 		[InlineData("J1", "pw-J1", true, "container CRC error")]
 		public void RejectedAdapterIsDisconnected(string id, string password, bool badCrc, string reason)
 		{
-			Account("J1", "pw-J1");
+			server.Account("ads", "J1", "pw-J1");
 			AdapterStub adapter = Start(new AdapterStub { Id = id, Password = password, BadCrc = badCrc });
 
 			Assert.True(adapter.Closed.WaitOne(10000));
-			Event<evtLogEntry>(e => e.message.Contains(reason));
+			server.Event<evtLogEntry>(e => e.message.Contains(reason));
 			// A terminate "T" with status 900 for a refused account; nothing at all for a bad container.
 			string[] received = adapter.Lines.Where(l => l.Contains("<- ")).Select(l => l.Substring(l.IndexOf("<- ") + 3)).Where(l => !l.StartsWith("AuthChallenge")).ToArray();
 			Assert.Equal(badCrc ? new string[0] : new[] { "ConnectionTerminate \"T\" \"900\" (session end)" }, received);
-			Assert.DoesNotContain(events.Concat(control.FetchEvents()), e => e is evtBusSessionReady && ((evtBusSessionReady)e).id == id || e is evtAdsSessionEnded && ((evtAdsSessionEnded)e).adapterId == id);
+			Assert.DoesNotContain(server.Events.Concat(server.Control.FetchEvents()), e => e is evtBusSessionReady && ((evtBusSessionReady)e).id == id || e is evtAdsSessionEnded && ((evtAdsSessionEnded)e).adapterId == id);
 		}
 
 		[Fact]
 		public void KickBusEndsTheSessionOnce()
 		{
 			AdapterStub adapter = Ready("K1", 2);
-			control.KickBus("K1", 2);
+			server.Control.KickBus("K1", 2);
 
 			Assert.True(adapter.Closed.WaitOne(10000));
-			Event<evtAdsSessionEnded>(e => e.adapterId == "K1" && e.busId == 2);
+			server.Event<evtAdsSessionEnded>(e => e.adapterId == "K1" && e.busId == 2);
 			// The log entry of the kick arrives through NLog's target as an event.
-			Event<evtLogEntry>(e => e.level == "Info" && e.entity == "Server" && e.message.Contains("K1/2"));
+			server.Event<evtLogEntry>(e => e.level == "Info" && e.entity == "Server" && e.message.Contains("K1/2"));
 			// A second end would follow at once.
 			Thread.Sleep(300);
-			Assert.Single(events.Concat(control.FetchEvents()).OfType<evtAdsSessionEnded>(), e => e.adapterId == "K1");
+			Assert.Single(server.Events.Concat(server.Control.FetchEvents()).OfType<evtAdsSessionEnded>(), e => e.adapterId == "K1");
 		}
 
 		[Fact]
@@ -168,9 +119,9 @@ namespace Radius.Service.Tests
 			Crc32 crc = new Crc32();
 			crc.Update(image, 0, image.Length);
 
-			control.AdapterUpgradeFirmware("U1", file);
+			server.Control.AdapterUpgradeFirmware("U1", file);
 			Line(adapter, "ServiceCommand bootldrStart");
-			Event<evtLogEntry>(e => e.entity == "BusSession" && e.message.Contains("'U1' успешно"));
+			server.Event<evtLogEntry>(e => e.entity == "BusSession" && e.message.Contains("'U1' успешно"));
 			File.Delete(file);
 			Assert.Equal(image, adapter.ReceivedFile);
 			// 15 blocks of 64 bytes and one of 40; the CRC sent in FTClose is the file's.
@@ -185,39 +136,35 @@ namespace Radius.Service.Tests
 		public void ResetIsConfirmedAndRelayResumes()
 		{
 			AdapterStub adapter = Ready("Z1");
-			using (BusUser user = new BusUser())
+			using (BusUser user = new BusUser(server))
 			{
 				int position;
 				user.Service.QueueUserBusRequest("Z1/1", out position);
 
-				control.AdapterReset("Z1");
+				server.Control.AdapterReset("Z1");
 				Line(adapter, "<- ConnectionTerminate \"R\"");
 				// The confirmation is taken as a container, not relayed to the bus user; raw relay then resumes.
-				Until(() => { user.Service.Send("Z1/1", Encoding.ASCII.GetBytes("x")); return user.Text.Length > 0; }, "relay after the reset");
+				server.WaitUntil(() => { user.Service.Send("Z1/1", Encoding.ASCII.GetBytes("x")); return user.Text.Length > 0; }, "relay after the reset");
 				Assert.Matches("^x+$", user.Text);
 			}
 		}
 
 		/// <summary>
-		/// A bus user's client: the real UserSession hosted on a binding without security (Mono's WCF has no
-		/// message security), and the callback keeping the bus bytes pushed to the user.
+		/// A bus user's client on the fixture's user host, and the callback keeping the bus bytes pushed to the user.
 		/// </summary>
 		[CallbackBehavior(ConcurrencyMode = ConcurrencyMode.Multiple, UseSynchronizationContext = false)]
 		class BusUser : IUserSessionCallback, IDisposable
 		{
-			readonly ServiceHost host = new ServiceHost(typeof(UserSession));
 			readonly DuplexChannelFactory<IUserSession> factory;
 			readonly StringBuilder text = new StringBuilder();
 			public readonly IUserSession Service;
 
-			public BusUser()
+			public BusUser(ServerFixture server)
 			{
-				NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
-				Uri uri = new Uri(string.Format("net.tcp://localhost:{0}/RadiusUser", ServerFixture.FreePort()));
-				host.AddServiceEndpoint(typeof(IUserSession), binding, uri);
-				host.Open();
-				factory = new DuplexChannelFactory<IUserSession>(new InstanceContext(this), binding, new EndpointAddress(uri));
+				factory = new DuplexChannelFactory<IUserSession>(new InstanceContext(this), server.UserBinding, new EndpointAddress(server.UserUri));
 				Service = factory.CreateChannel();
+				// the factory's opening leaves Mono's WCF ambient transaction on this thread
+				System.Transactions.Transaction.Current = null;
 			}
 
 			public void OnData(string busId, byte[] data)
@@ -233,7 +180,6 @@ namespace Radius.Service.Tests
 			public void Dispose()
 			{
 				factory.Abort();
-				host.Abort();
 			}
 		}
 	}

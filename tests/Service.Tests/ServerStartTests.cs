@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.Linq;
 using System.Net.Sockets;
-using System.ServiceModel;
 using System.Text;
 using NLog;
 using Radius.Service;
@@ -24,9 +23,8 @@ namespace Radius.Service.Tests
 		[Fact]
 		public void StartedServerHasSchemaAcceptsAdapterAndAnswersControl()
 		{
-			using (SQLiteConnection db = new SQLiteConnection(Program.dbConnectionString))
+			using (SQLiteConnection db = server.Db())
 			{
-				db.Open();
 				SQLiteDataReader reader = new SQLiteCommand("SELECT name FROM sqlite_master WHERE type='table'", db).ExecuteReader();
 				List<string> tables = new List<string>();
 				while (reader.Read())
@@ -46,24 +44,16 @@ namespace Radius.Service.Tests
 
 			string marker = "marker " + Guid.NewGuid();
 			LogManager.GetLogger("test").Info(marker);
-			ChannelFactory<IRadiusControl> factory = new ChannelFactory<IRadiusControl>(Helper.controlBinding, new EndpointAddress(Helper.controlUri));
-			try
-			{
-				IRadiusControl control = factory.CreateChannel();
-				control.Connect();
-				UserSession user = new UserSession();
-				Assert.Contains(control.SubscribeSessions().OfType<evtUserSessionReady>(), s => s.sessionId == user.Id);
-				user.Disconnect();
-				ServerEvent[] events = control.FetchEvents();
-				Assert.Contains(events.OfType<evtLogEntry>(), e => e.message == marker && e.entity == "test" && e.level == "Info");
-				Assert.Contains(events.OfType<evtUserSessionReady>(), e => e.sessionId == user.Id);
-				Assert.Contains(events.OfType<evtUserSessionEnded>(), e => e.sessionId == user.Id);
-				Assert.DoesNotContain(control.SubscribeSessions().OfType<evtUserSessionReady>(), s => s.sessionId == user.Id);
-			}
-			finally
-			{
-				factory.Abort();
-			}
+			IRadiusControl control = server.Control;
+			control.Connect();
+			UserSession user = new UserSession();
+			Assert.Contains(control.SubscribeSessions().OfType<evtUserSessionReady>(), s => s.sessionId == user.Id);
+			user.Disconnect();
+			ServerEvent[] events = control.FetchEvents();
+			Assert.Contains(events.OfType<evtLogEntry>(), e => e.message == marker && e.entity == "test" && e.level == "Info");
+			Assert.Contains(events.OfType<evtUserSessionReady>(), e => e.sessionId == user.Id);
+			Assert.Contains(events.OfType<evtUserSessionEnded>(), e => e.sessionId == user.Id);
+			Assert.DoesNotContain(control.SubscribeSessions().OfType<evtUserSessionReady>(), s => s.sessionId == user.Id);
 		}
 
 		[Fact]
