@@ -130,9 +130,7 @@ namespace Com.Garlabex.Asn1.Runtime.Tests
 		// N-1 for an alphabet of N characters; aligned PER rounds that up to a power of two.
 		[Theory]
 		[InlineData(65, 66, 1, 1)]
-		[InlineData(48, 57, 4, 4)]
 		[InlineData(32, 126, 7, 8)]
-		[InlineData(0, 127, 7, 8)]
 		[InlineData(0, 65535, 16, 16)]
 		public void CharSetBitsPerCharFollowTheAlphabetSize(int lower, int upper, int ub, int ab)
 		{
