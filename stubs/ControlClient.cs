@@ -33,20 +33,10 @@ namespace Radius.Stubs
 					control.Keepalive();
 					break;
 				case "fetch":
-					ServerEvent[] events = control.FetchEvents();
-					foreach (ServerEvent e in events)
-					{
-						Console.WriteLine(Describe(e));
-					}
-					Console.WriteLine("{0} events", events.Length);
+					Print(control.FetchEvents(), "events");
 					break;
 				case "sessions":
-					evtSession[] sessions = control.SubscribeSessions();
-					foreach (evtSession s in sessions)
-					{
-						Console.WriteLine(Describe(s));
-					}
-					Console.WriteLine("{0} sessions", sessions.Length);
+					Print(control.SubscribeSessions(), "sessions");
 					break;
 				case "kickbus":
 					control.KickBus(args[1], int.Parse(args[2]));
@@ -68,6 +58,15 @@ namespace Radius.Stubs
 			((IClientChannel)control).Close();
 			Console.WriteLine("{0}: done", string.Join(" ", args));
 			return 0;
+		}
+
+		static void Print(ServerEvent[] events, string what)
+		{
+			foreach (ServerEvent e in events)
+			{
+				Console.WriteLine(Describe(e));
+			}
+			Console.WriteLine("{0} {1}", events.Length, what);
 		}
 
 		/// <summary>
