@@ -13,9 +13,7 @@ namespace Com.Garlabex.Asn1.Runtime
 	public class Asn1BitString : Asn1Type
 	{
 		public static readonly Asn1Tag _TAG = new Asn1Tag(Asn1Tag.UNIV, Asn1Tag.PRIM, Asn1TagValue.BITSTRING);
-		[System.NonSerialized]
 		public int numbits;
-		[System.NonSerialized]
 		public byte[] mValue;
 
 		/// <summary>

@@ -15,7 +15,6 @@ namespace Com.Garlabex.Asn1.Runtime
 		/// </summary>
 		private static byte trueEncodedByte = (byte) 0xFF;
 		public static readonly Asn1Tag _TAG = new Asn1Tag(0, 0, Asn1TagValue.BOOLEAN);
-		[System.NonSerialized]
 		public bool mValue;
 		public static readonly Asn1Boolean FALSE_VALUE = new Asn1Boolean(false);
 		public static readonly Asn1Boolean TRUE_VALUE = new Asn1Boolean(true);

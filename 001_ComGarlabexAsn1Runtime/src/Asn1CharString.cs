@@ -10,14 +10,12 @@ namespace Com.Garlabex.Asn1.Runtime
 	[System.Serializable]
 	public abstract class Asn1CharString : Asn1Type
 	{
-		[System.NonSerialized]
 		public System.String mValue;
 		/// <summary>
 		/// Created on the first decode and reused by later ones.
 		/// </summary>
 		[System.NonSerialized]
 		protected internal System.Text.StringBuilder mStringBuffer = null;
-		[System.NonSerialized]
 		private short mTypeCode;
 
 		protected internal Asn1CharString(short typeCode)
@@ -119,7 +117,8 @@ namespace Com.Garlabex.Asn1.Runtime
             if ((lastTag != null) && lastTag.Constructed)
 			{
 				// In constructed form the contents are OCTET STRING segments, appended in order
-				// until the outer length is used up.
+				// until the outer length is used up, after text left from an earlier decode is cleared.
+				mStringBuffer.Length = 0;
 				Asn1BerDecodeContext lcontext = new Asn1BerDecodeContext(buffer, len);
 				
 				while (!lcontext.Expired())
@@ -267,8 +266,8 @@ namespace Com.Garlabex.Asn1.Runtime
 											   long upper)
 		{
 			// Sizes with upper below 65536 use a constrained length, and larger ones use the
-			// fragmented form. The matching Encode splits at the same bound.
-			if (upper < 65536)
+			// fragmented form, as does an upper of -1. The matching Encode splits at the same bound.
+			if (upper >= 0 && upper < 65536)
 			{
 				int length = (int) buffer.DecodeLength(lower, upper);
 
@@ -440,13 +439,14 @@ namespace Com.Garlabex.Asn1.Runtime
 		{
 			int length = mValue.Length;
 			// Checked before anything is written, so a violation leaves the buffer unchanged.
-			if (length < lower || length > upper)
+			if (length < lower || (upper >= 0 && length > upper))
 			{
 				throw new Asn1ConsVioException("Asn1CharString.length", length);
 			}
 
-			// Must take the same branch as the matching Decode, which also splits at 65536.
-			if (upper < 65536)
+			// Must take the same branch as the matching Decode, which also splits at 65536; an upper
+			// of -1 (no upper size constraint) takes the unconstrained form.
+			if (upper >= 0 && upper < 65536)
 			{
 				buffer.EncodeLength(length, lower, upper);
 				if (length > 0)

@@ -19,12 +19,10 @@ namespace Com.Garlabex.Asn1.Runtime
 		/// <summary>
 		/// Definition choiceID.
 		/// </summary>
-		[System.NonSerialized]
 		protected internal int choiceID;
 		/// <summary>
 		/// Choice type value.
 		/// </summary>
-		[System.NonSerialized]
 		protected internal Asn1Type element;
 
 		/// <summary>  Returns true if this ASN.1 choice type equals the passed in value,
@@ -51,7 +49,7 @@ namespace Com.Garlabex.Asn1.Runtime
 			{
 				return false;
 			}
-			return element.Equals((object) (asn1Value.element));
+			return System.Object.Equals(element, asn1Value.element);
 		}
 
 

@@ -10,10 +10,8 @@ namespace Com.Garlabex.Asn1.Runtime
     public abstract class Asn1Enumerated : Asn1Type
     {
         /// <summary>
-        /// The field is marked NonSerialized, so binary serialization does not carry the value, and
-        /// a deserialized object holds 0 here.
+        /// The enumerated value; binary serialization carries it with the object.
         /// </summary>
-        [NonSerialized()]
         public int mValue;
 
         /// <summary>

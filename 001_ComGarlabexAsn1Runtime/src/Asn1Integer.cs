@@ -10,7 +10,6 @@ namespace Com.Garlabex.Asn1.Runtime
 	public class Asn1Integer : Asn1Type
 	{
 		public static readonly Asn1Tag _TAG = new Asn1Tag(Asn1Tag.UNIV, Asn1Tag.PRIM, Asn1TagValue.INTEGER);
-		[System.NonSerialized]
 		public long mValue;
 
 		public Asn1Integer()

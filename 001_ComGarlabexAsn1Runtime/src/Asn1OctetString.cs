@@ -16,7 +16,6 @@ namespace Com.Garlabex.Asn1.Runtime
 		/// segments with it.
 		/// </summary>
 		public static readonly Asn1Tag _TAG = new Asn1Tag(Asn1Tag.UNIV, Asn1Tag.PRIM, Asn1TagValue.OCTETSTRING);
-		[System.NonSerialized]
 		public byte[] mValue;
 
 		/// <summary>

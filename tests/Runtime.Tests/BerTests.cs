@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using Com.Garlabex.Asn1.Runtime;
 using Xunit;
 
@@ -11,6 +12,7 @@ namespace Runtime.Tests
 	/// </summary>
 	public class BerTests
 	{
+		[Serializable]
 		private class TestEnum : Asn1Enumerated
 		{
 			public TestEnum() { }
@@ -260,6 +262,27 @@ namespace Runtime.Tests
 			Asn1BitString bits = Dec<Asn1BitString>("2308030200F0030204B0");
 			Assert.Equal(12, bits.numbits);
 			Assert.Equal("F0B0", Hex(bits.mValue));
+			// A second decode into the same object holds only the new text.
+			Asn1IA5String reused = Dec<Asn1IA5String>("360704024869040121");
+			reused.Decode(new Asn1BerDecodeBuffer(Hex("3603040142")));
+			Assert.Equal("B", reused.mValue);
+		}
+
+		[Fact]
+		public void BinarySerialization_KeepsTheValue()
+		{
+			Asn1Type[] values =
+			{
+				new Asn1Boolean(true), new TestEnum(5), new Asn1Integer(-129),
+				new Asn1IA5String("Hi"), new Asn1OctetString(Hex("0102")), new Asn1BitString("1011")
+			};
+			foreach (Asn1Type value in values)
+			{
+				MemoryStream stream = new MemoryStream();
+				new BinaryFormatter().Serialize(stream, value);
+				stream.Position = 0;
+				Assert.Equal(Ber(value), Ber((Asn1Type) new BinaryFormatter().Deserialize(stream)));
+			}
 		}
 
 		[Theory]

@@ -113,6 +113,8 @@ namespace Com.Garlabex.Asn1.Runtime.Tests
 			// The fragmented string path (and its terminating zero length) is refused at the first
 			// fragment's length.
 			AssertRefused(() => new Str(new string('a', 16384)).EncodePer(new Asn1PerEncodeBuffer(aligned)));
+			// An upper of -1 (no upper size constraint) takes the unconstrained path too.
+			AssertRefused(() => new Str("abc").EncodePer(new Asn1PerEncodeBuffer(aligned), 0, -1));
 		}
 
 		[Fact]
