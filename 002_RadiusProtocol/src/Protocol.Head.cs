@@ -34,12 +34,11 @@ namespace Radius.Protocol
 			{
 				Asn1Tag tmpTag = new Asn1Tag();
 				
-				// Any elements found inside are read as tag and length and then ignored, as in
-				// HelloRq.
+				// Any elements found inside are read whole and then ignored, as in HelloRq.
 				while (!seq0Context.Expired())
 				{
 					buffer.Mark();
-					buffer.DecodeTagAndLength(tmpTag);
+					buffer.DecodeOpenType();
 				}
 			}
 			

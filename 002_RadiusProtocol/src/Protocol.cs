@@ -649,12 +649,12 @@ namespace Radius.Protocol
 			{
 				Asn1Tag tmpTag = new Asn1Tag();
 				
-				// Any elements found inside are read as tag and length and then ignored. The
-				// message content itself is never used.
+				// Any elements found inside are read whole (tag, length and contents) and then
+				// ignored. The message content itself is never used.
 				while (!seq0Context.Expired())
 				{
 					buffer.Mark();
-					buffer.DecodeTagAndLength(tmpTag);
+					buffer.DecodeOpenType();
 				}
 			}
 			
