@@ -44,6 +44,10 @@ namespace Radius.Stubs
 		/// Sends every container with a wrong CRC.
 		/// </summary>
 		public bool BadCrc;
+		/// <summary>
+		/// Leaves the settings request unanswered, as an adapter that hangs after authenticating.
+		/// </summary>
+		public bool NoSettings;
 		public TextWriter Output = Console.Out;
 
 		/// <summary>
@@ -95,6 +99,7 @@ namespace Radius.Stubs
 					case "--block": adapter.Block = int.Parse(args[++i]); break;
 					case "--send": send = args[++i]; break;
 					case "--badcrc": adapter.BadCrc = true; break;
+					case "--nosettings": adapter.NoSettings = true; break;
 					default: Console.WriteLine("unknown option {0}", args[i]); return 2;
 				}
 			}
@@ -208,6 +213,11 @@ namespace Radius.Stubs
 					send(3, new AuthResponse(response), "AuthResponse HMAC-MD5 " + hex(response));
 					break;
 				case 13:
+					if (NoSettings)
+					{
+						print("<- ReadSettings: not answered");
+						break;
+					}
 					List<ParameterString> values = new List<ParameterString>();
 					foreach (ParameterString p in ((ReadSettings)element).settingsList.elements)
 					{

@@ -206,6 +206,11 @@ namespace Radius.Service
 						{
 							// читаем параметры адаптера
 							await this.readSettings();
+							// A session that ended while its settings were awaited is not made ready.
+							if (this.disconnected)
+							{
+								return;
+							}
 							this.adsInfo.lastSeen = DateTime.Now;
 							// маркируем соединение как готовое к работе
 							OnReady();

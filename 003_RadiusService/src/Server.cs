@@ -147,6 +147,10 @@ namespace Radius.Service
 		{
 			try
 			{
+				if (adsSocket != null) adsSocket.Close();
+				if (userServiceHost != null) userServiceHost.Abort();
+				if (controlServiceHost != null) controlServiceHost.Abort();
+				if (sqlConnection != null) sqlConnection.Close();
 				logger.Info("служба остановлена");
 			}
 			finally
@@ -189,7 +193,7 @@ namespace Radius.Service
 			}
 			catch (Exception)
 			{ }
-			if (acceptedSocket != null && acceptedSocket.Connected)
+			if (sae.SocketError == SocketError.Success && acceptedSocket != null && acceptedSocket.Connected)
 			{
 				BusSession bs = new BusSession(acceptedSocket);
 				lock (nonAuthorizedBusSessions)
@@ -231,49 +235,62 @@ namespace Radius.Service
 
 		internal UserInfo GetUserInfo(string userId)
 		{
-			SQLiteCommand qry = new SQLiteCommand("select id, password from user where id=@id", sqlConnection);
-			qry.Parameters.AddWithValue("@id", userId);
-			SQLiteDataReader sqlUserReader = qry.ExecuteReader();
-			UserInfo result = null;
-			if( sqlUserReader.Read())
+			lock (sqlConnection)
+			using (SQLiteCommand qry = new SQLiteCommand("select id, password from user where id=@id", sqlConnection))
 			{
-				result = new UserInfo {
-					id = sqlUserReader[0] as string,
-					password = sqlUserReader[1] as string
-				};
+				qry.Parameters.AddWithValue("@id", userId);
+				using (SQLiteDataReader sqlUserReader = qry.ExecuteReader())
+				{
+					UserInfo result = null;
+					if( sqlUserReader.Read())
+					{
+						result = new UserInfo {
+							id = sqlUserReader[0] as string,
+							password = sqlUserReader[1] as string
+						};
+					}
+					sqlUserReader.Close();
+					return result;
+				}
 			}
-			sqlUserReader.Close();
-			return result;
 		}
 
 		internal AdsInfo GetAdapterInfo(string adsId)
 		{
 			AdsInfo result = null;
-			SQLiteCommand qry = new SQLiteCommand("SELECT id, password FROM ads WHERE id=@id", sqlConnection);
-			qry.Parameters.AddWithValue("@id", adsId);
-			SQLiteDataReader sqlAdsReader = qry.ExecuteReader();
-			if (sqlAdsReader.Read())
+			lock (sqlConnection)
+			using (SQLiteCommand qry = new SQLiteCommand("SELECT id, password FROM ads WHERE id=@id", sqlConnection))
 			{
-				result = new AdsInfo {
-					id = sqlAdsReader[0] as string,
-					password = sqlAdsReader[1] as string
-				};
+				qry.Parameters.AddWithValue("@id", adsId);
+				using (SQLiteDataReader sqlAdsReader = qry.ExecuteReader())
+				{
+					if (sqlAdsReader.Read())
+					{
+						result = new AdsInfo {
+							id = sqlAdsReader[0] as string,
+							password = sqlAdsReader[1] as string
+						};
+					}
+					sqlAdsReader.Close();
+				}
 			}
-			sqlAdsReader.Close();
 			return result;
 		}
 
 		internal void UpsertAdapterInfo(AdsInfo adsInfo)
 		{
-			SQLiteCommand qry = new SQLiteCommand("INSERT OR REPLACE INTO ads(id, password, stHash, hwType, hwSerial, hwMfgId, lastSeen) VALUES (@id, @password, @stHash, @hwType, @hwSerial, @hwMfgId, @lastSeen)", sqlConnection);
-			qry.Parameters.AddWithValue("@id", adsInfo.id);
-			qry.Parameters.AddWithValue("@password", adsInfo.password);
-			qry.Parameters.AddWithValue("@stHash", adsInfo.settingsHash);
-			qry.Parameters.AddWithValue("@hwType", adsInfo.typeDesc);
-			qry.Parameters.AddWithValue("@hwSerial", adsInfo.serialNo);
-			qry.Parameters.AddWithValue("@hwMfgId", adsInfo.mfgCode);
-			qry.Parameters.AddWithValue("@lastSeen", adsInfo.lastSeen);
-			qry.ExecuteNonQuery();
+			lock (sqlConnection)
+			using (SQLiteCommand qry = new SQLiteCommand("INSERT OR REPLACE INTO ads(id, password, stHash, hwType, hwSerial, hwMfgId, lastSeen) VALUES (@id, @password, @stHash, @hwType, @hwSerial, @hwMfgId, @lastSeen)", sqlConnection))
+			{
+				qry.Parameters.AddWithValue("@id", adsInfo.id);
+				qry.Parameters.AddWithValue("@password", adsInfo.password);
+				qry.Parameters.AddWithValue("@stHash", adsInfo.settingsHash);
+				qry.Parameters.AddWithValue("@hwType", adsInfo.typeDesc);
+				qry.Parameters.AddWithValue("@hwSerial", adsInfo.serialNo);
+				qry.Parameters.AddWithValue("@hwMfgId", adsInfo.mfgCode);
+				qry.Parameters.AddWithValue("@lastSeen", adsInfo.lastSeen);
+				qry.ExecuteNonQuery();
+			}
 		}
 
 		internal	void	onBusSessionReady(BusSession newSession)
@@ -534,9 +551,12 @@ namespace Radius.Service
 
 
 			BusSession bs = null;
-			if (!busSessions.TryGetValue(head.Queue.BusId, out bs))
+			lock (busSessions)
 			{
-				return new CallResult(ResultCode.RC_BUS_NOT_CONNECTED);
+				if (!busSessions.TryGetValue(head.Queue.BusId, out bs))
+				{
+					return new CallResult(ResultCode.RC_BUS_NOT_CONNECTED);
+				}
 			}
 			try
 			{
@@ -552,34 +572,40 @@ namespace Radius.Service
 		internal CallResult IsBusConnected(string busId, out bool IsConnected)
 		{
 			IsConnected = false;
-			if (busSessions.ContainsKey(busId))
+			lock (busSessions)
 			{
-				IsConnected = true;
+				if (busSessions.ContainsKey(busId))
+				{
+					IsConnected = true;
+				}
 			}
 			return new CallResult(ResultCode.RC_SUCCESS);
 		}
 
 		internal CallResult EnumBuses(out string [] busIds, out bool [] conns)
 		{
-			SQLiteCommand qry = new SQLiteCommand("SELECT id FROM ads", sqlConnection);
-			SQLiteDataReader sqlbusReader = qry.ExecuteReader();
 			List<string> ridList = new List<string>();
 			List<bool> connsList = new List<bool>();
-			while (sqlbusReader.Read())
+			lock (sqlConnection)
+			using (SQLiteCommand qry = new SQLiteCommand("SELECT id FROM ads", sqlConnection))
+			using (SQLiteDataReader sqlbusReader = qry.ExecuteReader())
 			{
-				var adsId = sqlbusReader[0].ToString();
-				for (int bus = 1; bus <= 2; ++bus)
+				while (sqlbusReader.Read())
 				{
-					var busId = string.Format("{0}/{1}", adsId, bus);
-					bool isBusConnected;
-					if (IsBusConnected(busId, out isBusConnected).result == ResultCode.RC_SUCCESS)
+					var adsId = sqlbusReader[0].ToString();
+					for (int bus = 1; bus <= 2; ++bus)
 					{
-						ridList.Add(busId);
-						connsList.Add(isBusConnected);
+						var busId = string.Format("{0}/{1}", adsId, bus);
+						bool isBusConnected;
+						if (IsBusConnected(busId, out isBusConnected).result == ResultCode.RC_SUCCESS)
+						{
+							ridList.Add(busId);
+							connsList.Add(isBusConnected);
+						}
 					}
 				}
+				sqlbusReader.Close();
 			}
-			sqlbusReader.Close();
 			busIds = ridList.ToArray();
 			conns = connsList.ToArray();
 			return new CallResult(ResultCode.RC_SUCCESS);
@@ -602,13 +628,20 @@ namespace Radius.Service
 
 		async void IRadiusControl.AdapterUpgradeFirmware(string adapterId, string hexFilename)
 		{
-			var bs = findAdapter(adapterId);
-			if (bs != null)
+			try
 			{
-				using (var fileStream = FirmwarePreparer.GetFirmwareStream(hexFilename))
+				var bs = findAdapter(adapterId);
+				if (bs != null)
 				{
-					await bs.UpgradeFirmware(fileStream);
+					using (var fileStream = FirmwarePreparer.GetFirmwareStream(hexFilename))
+					{
+						await bs.UpgradeFirmware(fileStream);
+					}
 				}
+			}
+			catch (Exception err)
+			{
+				logger.Error("ошибка обновления встроенного ПО адаптера '{0}': {1}", adapterId, err.Message);
 			}
 		}
 

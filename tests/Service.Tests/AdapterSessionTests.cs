@@ -94,6 +94,25 @@ namespace Radius.Service.Tests
 		}
 
 		[Fact]
+		public void AdapterSilentOnSettingsIsDisconnectedAndNeverReady()
+		{
+			server.Account("ads", "H1", "pw-H1");
+			AdapterStub adapter = Start(new AdapterStub { Id = "H1", Password = "pw-H1", NoSettings = true });
+
+			// The service waits 15 s for the settings.
+			Assert.True(adapter.Closed.WaitOne(25000));
+			server.Event<evtAdsSessionEnded>(e => e.adapterId == "H1");
+			Thread.Sleep(300);
+			ServerEvent[] events = server.Events.Concat(server.Control.FetchEvents()).ToArray();
+			Assert.Single(events.OfType<evtAdsSessionEnded>(), e => e.adapterId == "H1");
+			Assert.DoesNotContain(events.OfType<evtBusSessionReady>(), e => e.id == "H1");
+			using (SQLiteConnection c = server.Db())
+			{
+				Assert.IsType<DBNull>(new SQLiteCommand("SELECT lastSeen FROM ads WHERE id = 'H1'", c).ExecuteScalar());
+			}
+		}
+
+		[Fact]
 		public void KickBusEndsTheSessionOnce()
 		{
 			AdapterStub adapter = Ready("K1", 2);
@@ -112,6 +131,9 @@ namespace Radius.Service.Tests
 		public void UpgradeSendsTheWholeFileThenStartsTheBootloader()
 		{
 			AdapterStub adapter = Ready("U1");
+			// A missing file is logged, and the service goes on.
+			server.Control.AdapterUpgradeFirmware("U1", Path.Combine(Path.GetTempPath(), "radius-no-such-firmware.bin"));
+			server.Event<evtLogEntry>(e => e.level == "Error" && e.message.Contains("'U1'"));
 			byte[] image = new byte[1000];
 			new Random(1).NextBytes(image);
 			string file = Path.GetTempFileName();
