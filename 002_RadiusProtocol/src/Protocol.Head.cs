@@ -32,8 +32,6 @@ namespace Radius.Protocol
 			Asn1BerDecodeContext seq0Context = new Asn1BerDecodeContext(buffer, len);
 			
 			{
-				Asn1Tag tmpTag = new Asn1Tag();
-				
 				// Any elements found inside are read whole and then ignored, as in HelloRq.
 				while (!seq0Context.Expired())
 				{

@@ -647,8 +647,6 @@ namespace Radius.Protocol
 			Asn1BerDecodeContext seq0Context = new Asn1BerDecodeContext(buffer, len);
 			
 			{
-				Asn1Tag tmpTag = new Asn1Tag();
-				
 				// Any elements found inside are read whole (tag, length and contents) and then
 				// ignored. The message content itself is never used.
 				while (!seq0Context.Expired())
