@@ -1,7 +1,6 @@
 namespace Com.Garlabex.Asn1.Runtime
 {
 	using System;
-	using InvalidArgException = Com.Garlabex.Asn1.Runtime.Asn1InvalidArgException;
 	
 	/// <summary> PER decode buffer.
 	/// 
@@ -87,7 +86,7 @@ namespace Com.Garlabex.Asn1.Runtime
 		{
 			// Values of 32 bits are cast to int, so they can come back negative.
 			if (nbits < 0 || nbits > 32)
-				throw new InvalidArgException("nbits", System.Convert.ToString(nbits));
+				throw new Asn1InvalidArgException("nbits", System.Convert.ToString(nbits));
 			return (int) DecodeBitsToLong(nbits, ident);
 		}
 		
@@ -99,7 +98,7 @@ namespace Com.Garlabex.Asn1.Runtime
 		public virtual long DecodeBitsToLong(int nbits, System.String ident)
 		{
 			if (nbits < 0 || nbits > 64)
-				throw new InvalidArgException("nbits", System.Convert.ToString(nbits));
+				throw new Asn1InvalidArgException("nbits", System.Convert.ToString(nbits));
 			
 			if (ident != null)
 			{
@@ -248,7 +247,7 @@ namespace Com.Garlabex.Asn1.Runtime
 				
 				// When the set's largest value does not fit in nbpc bits, the decoded numbers are
 				// indices into the set rather than character codes.
-				if ((System.Math.Pow((double) 2, (double) nbpc) - 1) < charSet.MaxValue)
+				if ((System.Math.Pow(2, nbpc) - 1) < charSet.MaxValue)
 				{
 					mappingRequired = true;
 				}

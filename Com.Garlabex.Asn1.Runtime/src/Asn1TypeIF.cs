@@ -1,5 +1,4 @@
 using System.IO;
-using System.Windows.Forms;
 namespace Com.Garlabex.Asn1.Runtime
 {
 	/// <summary>

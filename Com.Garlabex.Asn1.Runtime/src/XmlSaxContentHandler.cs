@@ -1,6 +1,5 @@
 using System.Xml.XPath;
 using System.Xml.Serialization;
-using System.Windows.Forms;
 namespace Com.Garlabex.Asn1.Runtime
 {
 	/// <summary>
