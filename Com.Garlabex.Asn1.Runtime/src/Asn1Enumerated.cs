@@ -22,7 +22,7 @@ namespace Com.Garlabex.Asn1.Runtime
         /// <summary>
         /// Universal primitive tag 10 (0x0A) is the ENUMERATED tag.
         /// </summary>
-        public static readonly Asn1Tag _TAG = new Asn1Tag(Asn1Tag.UNIV, Asn1Tag.PRIM, 0x0A);
+        public static readonly Asn1Tag _TAG = new Asn1Tag(Asn1Tag.UNIV, Asn1Tag.PRIM, Asn1TagValue.ENUMERATED);
 
         /// 
         /// Constructor for Asn1Enumerated objects created for use.
@@ -54,7 +54,7 @@ namespace Com.Garlabex.Asn1.Runtime
             // Otherwise the caller supplies that length.
             int elemLength = explicitTagging ? MatchTag(buffer, _TAG) : implicitLength;
             mValue = (int)Asn1RunTime.DecodeIntValue(buffer, elemLength, true);
-            buffer.TypeCode = 0x0A;
+            buffer.TypeCode = Asn1TagValue.ENUMERATED;
         }
 
         /// 
@@ -77,7 +77,7 @@ namespace Com.Garlabex.Asn1.Runtime
             {
                 mValue = (int)lower;
             }
-            buffer.TypeCode = 0x0A;
+            buffer.TypeCode = Asn1TagValue.ENUMERATED;
         }
 
         /// 

@@ -12,7 +12,7 @@ namespace Com.Garlabex.Asn1.Runtime
         /// Universal tag 27 (0x1B) is GeneralString. It must match the 27 passed to the base
         /// constructors.
         /// </summary>
-        public new static readonly Asn1Tag _TAG = new Asn1Tag(Asn1Tag.UNIV, Asn1Tag.PRIM, 0x1B);
+        public static readonly Asn1Tag _TAG = new Asn1Tag(Asn1Tag.UNIV, Asn1Tag.PRIM, 0x1B);
 
         /// 
         /// Default constructor.

@@ -12,7 +12,7 @@ namespace Com.Garlabex.Asn1.Runtime
         /// Universal tag 25 (0x19) is GraphicString. It must match the 25 passed to the base
         /// constructors.
         /// </summary>
-        public new static readonly Asn1Tag _TAG = new Asn1Tag(Asn1Tag.UNIV, Asn1Tag.PRIM, 0x19);
+        public static readonly Asn1Tag _TAG = new Asn1Tag(Asn1Tag.UNIV, Asn1Tag.PRIM, 0x19);
 
         /// 
         /// Default constructor.

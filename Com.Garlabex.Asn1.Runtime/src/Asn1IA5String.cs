@@ -12,7 +12,7 @@ namespace Com.Garlabex.Asn1.Runtime
         /// Universal tag 22 (0x16) is IA5String. It must match the 22 passed to the base
         /// constructors.
         /// </summary>
-        public new static readonly Asn1Tag _TAG = new Asn1Tag(Asn1Tag.UNIV, Asn1Tag.PRIM, 0x16);
+        public static readonly Asn1Tag _TAG = new Asn1Tag(Asn1Tag.UNIV, Asn1Tag.PRIM, 0x16);
 
         /// 
         /// Default constructor.

@@ -14,9 +14,9 @@ namespace Com.Garlabex.Asn1.Runtime
 		/// <summary>
 		/// PrintableString is universal tag 19, primitive.
 		/// </summary>
-		public static readonly Asn1Tag _TAG = new Asn1Tag((short) 0x00, (short) 0x00, 19);
+		public static readonly Asn1Tag _TAG = new Asn1Tag(Asn1Tag.UNIV, Asn1Tag.PRIM, 19);
 		
-		public Asn1PrintableString():base((short) 19)
+		public Asn1PrintableString():base(19)
 		{
 		}
 		
@@ -25,7 +25,7 @@ namespace Com.Garlabex.Asn1.Runtime
 		/// </summary>
 		/// <param name="data">A string to set the data value to.
 		/// </param>
-		public Asn1PrintableString(System.String data):base(data, (short) 19)
+		public Asn1PrintableString(System.String data):base(data, 19)
 		{
 		}
 		

@@ -20,18 +20,18 @@ namespace Com.Garlabex.Asn1.Runtime
 	public class Asn1T61String:Asn1VarWidthCharString
 	{
 		/// <summary>
-		/// Tag number 20 is the universal ASN.1 tag for T61String. Because 'new' hides the base
-		/// _TAG, each override below passes this one explicitly.
+		/// Tag number 20 is the universal ASN.1 tag for T61String. Each override below passes
+		/// it explicitly.
 		/// </summary>
-		public static new readonly Asn1Tag _TAG = new Asn1Tag(0, 0, 20);
+		public static readonly Asn1Tag _TAG = new Asn1Tag(Asn1Tag.UNIV, Asn1Tag.PRIM, 20);
 		
 		/// <summary>>Constructor. </summary>
-		public Asn1T61String():base((short) 20)
+		public Asn1T61String():base(20)
 		{
 		}
 		
 		/// <summary>> Copy constructor from a string that contains only allowed characters.</summary>
-		public Asn1T61String(System.String data):base(data, (short) 20)
+		public Asn1T61String(System.String data):base(data, 20)
 		{
 		}
 		

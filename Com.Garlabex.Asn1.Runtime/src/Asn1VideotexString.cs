@@ -18,7 +18,7 @@ namespace Com.Garlabex.Asn1.Runtime
 	    /// <summary>
 	    /// Shared by all three coding methods so that decoding matches the tag written on encode.
 	    /// </summary>
-	    public static readonly Asn1Tag _TAG = new Asn1Tag(0, 0, VIDEOTEXSTRING_TAG);
+	    public static readonly Asn1Tag _TAG = new Asn1Tag(Asn1Tag.UNIV, Asn1Tag.PRIM, VIDEOTEXSTRING_TAG);
 
 	    /// <see cref="Asn1BerCoderIface.Decode"/>
 		public override void Decode (Asn1BerDecodeBuffer buffer,

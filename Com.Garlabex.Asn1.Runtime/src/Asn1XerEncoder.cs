@@ -17,6 +17,6 @@ namespace Com.Garlabex.Asn1.Runtime
 		void EncodeEndElement(string elemName);
 		void EncodeEmptyElement(string elemName);
 		void EncodeNamedValue(string valueName, string elemName);
-		void EncodeRealValue(double valueName, string elemName);
+		void EncodeRealValue(double value, string elemName);
 	}
 }

@@ -28,7 +28,7 @@ namespace Com.Garlabex.Asn1.Runtime
 		void EncodeEmptyElement(string elemName, string nsPrefix, 
 			bool terminate);
 		void EncodeNamedValue(string valueName, string elemName, string nsPrefix);
-		void EncodeDoubleValue(double valueName, string elemName, 
+		void EncodeDoubleValue(double value, string elemName, 
 			string nsPrefix);
 		void EncodeXSIAttrs();
 		void EncodeAttr(string qname, string data);
