@@ -12,9 +12,9 @@ namespace Com.Garlabex.Asn1.Runtime
 	public class Asn1BMPString : Asn1CharString
 	{
 		/// <summary>
-		/// Hides the base _TAG so that BER tag matching and encoding use the BMPString tag.
+		/// The BMPString tag, used by BER tag matching and encoding.
 		/// </summary>
-		public static readonly new Asn1Tag _TAG = new Asn1Tag(0, 0, Asn1TagValue.BMPSTRING);
+		public static readonly Asn1Tag _TAG = new Asn1Tag(Asn1Tag.UNIV, Asn1Tag.PRIM, Asn1TagValue.BMPSTRING);
 
 		/// <summary>
 		/// Bits needed per character value(UTF-16BE).
@@ -117,7 +117,7 @@ namespace Com.Garlabex.Asn1.Runtime
 				}
 				
 				// Need to "match" the EOC after indefinite-length encoding
-				if (len == -9999)
+				if (len == Asn1Status.INDEFLEN)
 				{
 					// A length of -9999 marks indefinite-length form. Its contents end with an
 					// end-of-contents tag that must be consumed here.
@@ -190,16 +190,16 @@ namespace Com.Garlabex.Asn1.Runtime
 		{
 			// Characters are visited last to first, and each low byte is copied before its high
 			// byte, which suits a buffer filled from the back. The output then reads high byte
-			// first, as ReadSegment expects. For example, 'A' (0x0041) gives temp1 0x41 and temp2
+			// first, as ReadSegment expects. For example, 'A' (0x0041) gives lowByte 0x41 and highByte
 			// 0x00.
 			int encodedLength = mValue.Length;
 			for (int i = encodedLength - 1; i >= 0; i--)
 			{
 				char currentChar = mValue[i];
-				int temp1 = currentChar % 256;
-				int temp2 = currentChar / 256;
-				buffer.Copy((byte) temp1);
-				buffer.Copy((byte) temp2);
+				int lowByte = currentChar % 256;
+				int highByte = currentChar / 256;
+				buffer.Copy((byte) lowByte);
+				buffer.Copy((byte) highByte);
 			}
 			// Two octets per character, so a 3-character string has 6 content octets.
 			encodedLength *= 2;
@@ -277,22 +277,22 @@ namespace Com.Garlabex.Asn1.Runtime
 			}
 			while (len > 0)
 			{
-				int high = buffer.Read();
+				int octet = buffer.Read();
 				// Read returns -1 at end of data, so a truncated pair throws instead of yielding
 				// half a character.
-				if (high == - 1)
+				if (octet == - 1)
 				{
 					throw new Asn1EndOfBufferException(buffer);
 				}
-				int ch = high * 256;
+				int ch = octet * 256;
 				len--;
 				
-				high = buffer.Read();
-				if (high == - 1)
+				octet = buffer.Read();
+				if (octet == - 1)
 				{
 					throw new Asn1EndOfBufferException(buffer);
 				}
-				ch += high;
+				ch += octet;
 				len--;
 				sb.Append((char) ch);
 			}

@@ -13,8 +13,8 @@ namespace Com.Garlabex.Asn1.Runtime
 		/// Static, so a change made by setTrueEncodedByte applies to every instance that encodes
 		/// afterwards.
 		/// </summary>
-		private static byte trueEncodedByte = (byte) 0xFF;
-		public static readonly Asn1Tag _TAG = new Asn1Tag(0, 0, Asn1TagValue.BOOLEAN);
+		private static byte trueEncodedByte = 0xFF;
+		public static readonly Asn1Tag _TAG = new Asn1Tag(Asn1Tag.UNIV, Asn1Tag.PRIM, Asn1TagValue.BOOLEAN);
 		public bool mValue;
 		public static readonly Asn1Boolean FALSE_VALUE = new Asn1Boolean(false);
 		public static readonly Asn1Boolean TRUE_VALUE = new Asn1Boolean(true);
@@ -197,17 +197,16 @@ namespace Com.Garlabex.Asn1.Runtime
 		}
 		public override void EncodeAttribute(Asn1XmlEncoder buffer, String attrName)
 		{
-			// A null attribute name writes nothing. The buffer must be an Asn1XmlXerEncoder, or
-			// the cast throws.
+			// A null attribute name writes nothing.
 			if (attrName != null)
 			{
 				if (mValue)
 				{
-					((Asn1XmlXerEncoder) buffer).Copy(new StringBuilder(" " + attrName + "=\"true\"").ToString());
+					buffer.Copy(" " + attrName + "=\"true\"");
 				}
 				else
 				{
-					((Asn1XmlXerEncoder) buffer).Copy(new StringBuilder(" " + attrName + "=\"false\"").ToString());
+					buffer.Copy(" " + attrName + "=\"false\"");
 				}
 			}
 		}

@@ -22,7 +22,7 @@ namespace Com.Garlabex.Asn1.Runtime
 		{
 			// An empty string rather than null, so Length, ToString and Equals work before any
 			// decode.
-			mValue = ((new System.Text.StringBuilder()).ToString());
+			mValue = "";
 			mTypeCode = typeCode;
 		}
 
@@ -144,7 +144,7 @@ namespace Com.Garlabex.Asn1.Runtime
 				}
 				
 				// Need to "match" the EOC after indefinite-length encoding
-				if (len == -9999)
+				if (len == Asn1Status.INDEFLEN)
 				{
 					// -9999 marks indefinite length, so the end-of-contents tag after the segments
 					// must be consumed here.
@@ -202,7 +202,6 @@ namespace Com.Garlabex.Asn1.Runtime
 		protected internal virtual void Decode(Asn1PerDecodeBuffer buffer, int abpc, int ubpc, Asn1CharSet charSet)
 		{
 			int b;
-			int bytes;
 			int length = 0;
 			
 			if (mStringBuffer == null)

@@ -25,7 +25,7 @@ namespace Com.Garlabex.Asn1.Runtime
 			for (int i = 0; i < mCharSet.Length; i++)
 			{
 				// Each UTF-16 code unit becomes one entry, so "ABC" becomes 65, 66, 67.
-				mCharSet[i] = (int) charSet[i];
+				mCharSet[i] = charSet[i];
 			}
 		}
 

@@ -11,10 +11,10 @@ namespace Com.Garlabex.Asn1.Runtime
 	public class Asn1GeneralizedTime : Asn1Time
 	{
 		/// <summary>
-		/// This hides the base _TAG. Universal primitive tag 24 is GeneralizedTime, and it matches
-		/// the 24 passed to the base constructors.
+		/// Universal primitive tag 24 is GeneralizedTime, and it matches the 24 passed to the base
+		/// constructors.
 		/// </summary>
-		public new static readonly Asn1Tag _TAG = new Asn1Tag(Asn1Tag.UNIV, Asn1Tag.PRIM, 24);
+		public static readonly Asn1Tag _TAG = new Asn1Tag(Asn1Tag.UNIV, Asn1Tag.PRIM, 24);
 
 		/// 
 		/// Default constructor. By default DER/PER compliant GeneralizedTime
@@ -69,7 +69,7 @@ namespace Com.Garlabex.Asn1.Runtime
         /// 
         protected internal override System.Boolean CompileString()
         {
-            int tmpDiffMin;
+            int minuteToWrite;
 
             // Year, month, day and hour must all be set before a string can be built. If not,
             // mValue is left untouched.
@@ -100,7 +100,7 @@ namespace Com.Garlabex.Asn1.Runtime
                 PutInteger(2, cal.Day);
                 PutInteger(2, cal.Hour);
 
-                tmpDiffMin = cal.Minute;
+                minuteToWrite = cal.Minute;
             }
             else
             {
@@ -109,14 +109,14 @@ namespace Com.Garlabex.Asn1.Runtime
                 PutInteger(2, day);
                 PutInteger(2, hour);
 
-                tmpDiffMin = minute;
+                minuteToWrite = minute;
             }
 
             // Outside DER, minutes appear only when needed. For 1999-03-07 at 05:00:00 with no
             // offset this gives "1999030705"; with derRules it gives "19990307050000Z".
-            if (derRules || tmpDiffMin > 0 || second > 0 || secFraction.Length > 0)
+            if (derRules || minuteToWrite > 0 || second > 0 || secFraction.Length > 0)
             {
-                PutInteger(2, tmpDiffMin);
+                PutInteger(2, minuteToWrite);
                 if (derRules || second > 0 || secFraction.Length > 0)
                 {
                     PutInteger(2, second);
@@ -376,8 +376,8 @@ namespace Com.Garlabex.Asn1.Runtime
                     {
                         throw new Asn1Exception("Unexpected '.' or ','");
                     }
-                    // The length argument reduces to secFractLen, so "...3025.25Z" stores "25".
-                    secFraction = data.Substring(idx.mValue, idx.mValue + secFractLen - idx.mValue);
+                    // Only the fraction's digits are kept, so "...3025.25Z" stores "25".
+                    secFraction = data.Substring(idx.mValue, secFractLen);
                     idx.mValue += secFractLen;
                 }
                 if (CharAt(data, idx.mValue) == 'Z')

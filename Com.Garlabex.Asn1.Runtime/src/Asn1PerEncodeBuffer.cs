@@ -207,7 +207,7 @@ namespace Com.Garlabex.Asn1.Runtime
 			// Zero or negative nbits writes nothing and traces nothing.
 			if (nbits > 0)
 			{
-				int btemp;
+				int freeBits;
 				byte mask = 0xff;
 				
 				if (nbits > 8)
@@ -233,8 +233,8 @@ namespace Com.Garlabex.Asn1.Runtime
 				{
 					// bits are not aligned so copy bits
 					
-					// offset to shift bits to the right
-					btemp = mBitOffset + 1;
+					// bits still free in the current byte
+					freeBits = mBitOffset + 1;
 					
 					// offset to shift value bits to the left
 					int value_shft = 7 - mBitOffset;
@@ -250,9 +250,9 @@ namespace Com.Garlabex.Asn1.Runtime
 					{
 						CheckSize(1);
 						
-						// The bits that did not fit are shifted left by btemp, which equals the
+						// The bits that did not fit are shifted left by freeBits, which equals the
 						// number of bits already placed.
-						mData[++mByteIndex] = (byte) (value << btemp);
+						mData[++mByteIndex] = (byte) (value << freeBits);
 						mBitOffset += 8;
 					}
 				}
@@ -331,7 +331,7 @@ namespace Com.Garlabex.Asn1.Runtime
 						
 						mByteIndex++;
 						
-						System.Array.Copy((System.Array) value, offset, (System.Array) mData, mByteIndex, byte_cnt);
+						System.Array.Copy(value, offset, mData, mByteIndex, byte_cnt);
 						
 						// This leaves mByteIndex on the last copied byte, and the offset stays -1.
 						mByteIndex += (byte_cnt - 1);
@@ -383,7 +383,7 @@ namespace Com.Garlabex.Asn1.Runtime
 			{
 				// The char set is a subset of some neutral char set where not
 				// all chars are used
-				bool always16bits = false;
+				bool mappingRequired = false;
 				
 				// Avoid mapping to charSet values if the encoding bits are enough
 				// to hold the character set maximum value
@@ -393,7 +393,7 @@ namespace Com.Garlabex.Asn1.Runtime
 				// 15, so a set whose MaxValue is 57 is encoded by index.
 				if ((System.Math.Pow(2, bits_per_char) - 1) < charSet.MaxValue)
 				{
-					always16bits = true;
+					mappingRequired = true;
 				}
 				
 				// One trace entry covers the whole string. Passing a null ident to EncodeInt stops
@@ -405,7 +405,7 @@ namespace Com.Garlabex.Asn1.Runtime
 				{
 				    intvalue = value[offset + i];
 					
-					if (always16bits == false)
+					if (mappingRequired == false)
 					{
 						EncodeInt(intvalue, bits_per_char, null);
 					}
@@ -572,7 +572,7 @@ namespace Com.Garlabex.Asn1.Runtime
 		/// </exception>
 		private void EncodeIdentifier(long longVal)
 		{
-			long mask = (long)0x7f;
+			long mask = 0x7f;
 			
 			// determine how many bytes we need to encode longVal
 			int blen = 0;
@@ -954,15 +954,15 @@ namespace Com.Garlabex.Asn1.Runtime
 			// The first two components are combined into one identifier, which is counted as 1
 			// byte. This assumes value[0]*40+value[1] stays under 128. The array needs at least 2
 			// elements.
-			int x = 1;
+			len = 1;
 			for (int i = 2; i < value.Length; i++)
 			{
-				x += Asn1RunTime.GetIdentBytesCount(value[i]);
+				len += Asn1RunTime.GetIdentBytesCount(value[i]);
 			}
 
 			// The length counts bytes and is written before any identifier, so the counts above
 			// must match exactly what EncodeIdentifier writes.
-			EncodeLength(len = x);
+			EncodeLength(len);
 
 			mTraceHandler.NewBitField("value", len * 8);
 
@@ -1052,13 +1052,13 @@ namespace Com.Garlabex.Asn1.Runtime
 			
 			// Unlike an OID, a relative OID has no combined first pair, so every component is
 			// counted.
-			int x = 0;
+			len = 0;
 			for (i = 0; i < value.Length; i++)
 			{
-				x += Asn1RunTime.GetIdentBytesCount(value[i]);
+				len += Asn1RunTime.GetIdentBytesCount(value[i]);
 			}
 
-			EncodeLength(len = x);
+			EncodeLength(len);
 
 			mTraceHandler.NewBitField("value", len * 8);
 

@@ -73,7 +73,7 @@ namespace Com.Garlabex.Asn1.Runtime
 		{
 			// Every byte later written to the output is also copied to each registered capture
 			// stream.
-			mCaptureBufferList.Add((System.Object) buffer);
+			mCaptureBufferList.Add(buffer);
 		}
 		
 		

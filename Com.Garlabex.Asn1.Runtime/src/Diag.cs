@@ -99,7 +99,7 @@ namespace Com.Garlabex.Asn1.Runtime
 					
 					// The hex text has no leading zero and is lowercase, so 10 gives "a". It is
 					// padded to "0a" so every byte takes exactly three characters with its space.
-					String hexDigits = (new StringBuilder(System.Convert.ToString(b, 16))).ToString();
+					String hexDigits = System.Convert.ToString(b, 16);
 					int n = hexDigits.Length;
 					
 					if (n < 2)
