@@ -42,7 +42,7 @@ namespace Radius.Protocol
 			
 			if (explicitTagging)
 			{
-				if (len == -9999)
+				if (len == Asn1Status.INDEFLEN)
 				{
 					MatchTag(buffer, Asn1Tag.EOC);
 				}
@@ -123,7 +123,7 @@ namespace Radius.Protocol
 			
 			if (explicitTagging)
 			{
-				if (len == -9999)
+				if (len == Asn1Status.INDEFLEN)
 				{
 					MatchTag(buffer, Asn1Tag.EOC);
 				}
@@ -209,7 +209,7 @@ namespace Radius.Protocol
 			
 			if (explicitTagging)
 			{
-				if (len == -9999)
+				if (len == Asn1Status.INDEFLEN)
 				{
 					MatchTag(buffer, Asn1Tag.EOC);
 				}
@@ -298,7 +298,7 @@ namespace Radius.Protocol
 			base.Decode(buffer, explicitTagging, implicitLength);
 			if (mValue != 1 && mValue != 2)
 			{
-				throw new Asn1InvalidEnumException((long) mValue);
+				throw new Asn1InvalidEnumException(mValue);
 			}
 		}
 		
@@ -307,7 +307,7 @@ namespace Radius.Protocol
 		{
 			if (mValue != 1 && mValue != 2)
 			{
-				throw new Asn1InvalidEnumException((long) mValue);
+				throw new Asn1InvalidEnumException(mValue);
 			}
 			return base.Encode(buffer, explicitTagging);
 		}
@@ -399,7 +399,7 @@ namespace Radius.Protocol
 			base.Decode(buffer, explicitTagging, implicitLength);
 			if (mValue != 0)
 			{
-				throw new Asn1InvalidEnumException((long) mValue);
+				throw new Asn1InvalidEnumException(mValue);
 			}
 		}
 		
@@ -408,7 +408,7 @@ namespace Radius.Protocol
 		{
 			if (mValue != 0)
 			{
-				throw new Asn1InvalidEnumException((long) mValue);
+				throw new Asn1InvalidEnumException(mValue);
 			}
 			return base.Encode(buffer, explicitTagging);
 		}
@@ -467,7 +467,7 @@ namespace Radius.Protocol
 			
 			if (explicitTagging)
 			{
-				if (len == -9999)
+				if (len == Asn1Status.INDEFLEN)
 				{
 					MatchTag(buffer, Asn1Tag.EOC);
 				}
@@ -609,7 +609,7 @@ namespace Radius.Protocol
 			
 			if (explicitTagging)
 			{
-				if (len == -9999)
+				if (len == Asn1Status.INDEFLEN)
 				{
 					MatchTag(buffer, Asn1Tag.EOC);
 				}
@@ -889,7 +889,7 @@ namespace Radius.Protocol
 			base.Decode(buffer, explicitTagging, implicitLength);
 			if (mValue < 0 || mValue > 7)
 			{
-				throw new Asn1InvalidEnumException((long) mValue);
+				throw new Asn1InvalidEnumException(mValue);
 			}
 		}
 		
@@ -898,7 +898,7 @@ namespace Radius.Protocol
 		{
 			if (mValue < 0 || mValue > 7)
 			{
-				throw new Asn1InvalidEnumException((long) mValue);
+				throw new Asn1InvalidEnumException(mValue);
 			}
 			return base.Encode(buffer, explicitTagging);
 		}
@@ -1024,7 +1024,7 @@ namespace Radius.Protocol
 			
 			if (explicitTagging)
 			{
-				if (len == -9999)
+				if (len == Asn1Status.INDEFLEN)
 				{
 					MatchTag(buffer, Asn1Tag.EOC);
 				}

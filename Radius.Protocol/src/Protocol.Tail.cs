@@ -132,7 +132,7 @@ namespace Radius.Protocol
 			
 			if (explicitTagging)
 			{
-				if (len == -9999)
+				if (len == Asn1Status.INDEFLEN)
 				{
 					MatchTag(buffer, Asn1Tag.EOC);
 				}
@@ -215,7 +215,7 @@ namespace Radius.Protocol
 			
 			if (explicitTagging)
 			{
-				if (len == -9999)
+				if (len == Asn1Status.INDEFLEN)
 				{
 					MatchTag(buffer, Asn1Tag.EOC);
 				}
@@ -291,7 +291,7 @@ namespace Radius.Protocol
 			
 			if (explicitTagging)
 			{
-				if (len == -9999)
+				if (len == Asn1Status.INDEFLEN)
 				{
 					MatchTag(buffer, Asn1Tag.EOC);
 				}
@@ -368,7 +368,7 @@ namespace Radius.Protocol
 			
 			if (explicitTagging)
 			{
-				if (len == -9999)
+				if (len == Asn1Status.INDEFLEN)
 				{
 					MatchTag(buffer, Asn1Tag.EOC);
 				}
@@ -532,11 +532,11 @@ namespace Radius.Protocol
 			
 			elements = new ParameterString[elemList.Count];
 			
-			Asn1Util.ToArray((System.Collections.ICollection) elemList, elements);
+			Asn1Util.ToArray(elemList, elements);
 			
 			if (explicitTagging)
 			{
-				if (len == -9999)
+				if (len == Asn1Status.INDEFLEN)
 				{
 					MatchTag(buffer, Asn1Tag.EOC);
 				}

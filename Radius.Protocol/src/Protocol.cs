@@ -117,7 +117,7 @@ namespace Radius.Protocol
 				// A length of -9999 means the outer element had no definite length, so its
 				// end-of-contents marker must be consumed here. Otherwise later reads would start
 				// inside it.
-				if (len == -9999)
+				if (len == Asn1Status.INDEFLEN)
 				{
 					MatchTag(buffer, Asn1Tag.EOC);
 				}
@@ -244,7 +244,7 @@ namespace Radius.Protocol
 			
 			if (explicitTagging)
 			{
-				if (len == -9999)
+				if (len == Asn1Status.INDEFLEN)
 				{
 					MatchTag(buffer, Asn1Tag.EOC);
 				}
@@ -391,7 +391,7 @@ namespace Radius.Protocol
 			
 			if (explicitTagging)
 			{
-				if (len == -9999)
+				if (len == Asn1Status.INDEFLEN)
 				{
 					MatchTag(buffer, Asn1Tag.EOC);
 				}
@@ -571,7 +571,7 @@ namespace Radius.Protocol
 			
 			if (explicitTagging)
 			{
-				if (len == -9999)
+				if (len == Asn1Status.INDEFLEN)
 				{
 					MatchTag(buffer, Asn1Tag.EOC);
 				}
@@ -658,7 +658,7 @@ namespace Radius.Protocol
 			
 			if (explicitTagging)
 			{
-				if (len == -9999)
+				if (len == Asn1Status.INDEFLEN)
 				{
 					MatchTag(buffer, Asn1Tag.EOC);
 				}
@@ -726,14 +726,13 @@ namespace Radius.Protocol
 			{
 				ParameterString elem;
 				
-				int seqOfCount = 0;
 				// Reads elements until the outer length is used up. An empty sequence gives a
 				// zero-length array, not null.
 				while (!seqOfContext.Expired())
 				{
 					elem = new ParameterString();
 					
-					elem.Decode(buffer, true, seqOfCount);
+					elem.Decode(buffer, true, 0);
 					
 					elemList.Add(elem);
 				}
@@ -741,11 +740,11 @@ namespace Radius.Protocol
 			
 			elements = new ParameterString[elemList.Count];
 			
-			Asn1Util.ToArray((System.Collections.ICollection) elemList, elements);
+			Asn1Util.ToArray(elemList, elements);
 			
 			if (explicitTagging)
 			{
-				if (len == -9999)
+				if (len == Asn1Status.INDEFLEN)
 				{
 					MatchTag(buffer, Asn1Tag.EOC);
 				}
@@ -927,7 +926,7 @@ namespace Radius.Protocol
 			// Rejects unknown values after decoding, so a decoded ModeID always holds 0, 1 or 2.
 			if (mValue != 0 && mValue != 1 && mValue != 2)
 			{
-				throw new Asn1InvalidEnumException((long) mValue);
+				throw new Asn1InvalidEnumException(mValue);
 			}
 		}
 		
@@ -936,7 +935,7 @@ namespace Radius.Protocol
 		{
 			if (mValue != 0 && mValue != 1 && mValue != 2)
 			{
-				throw new Asn1InvalidEnumException((long) mValue);
+				throw new Asn1InvalidEnumException(mValue);
 			}
 			return base.Encode(buffer, explicitTagging);
 		}
@@ -1046,7 +1045,7 @@ namespace Radius.Protocol
 			
 			if (explicitTagging)
 			{
-				if (len == -9999)
+				if (len == Asn1Status.INDEFLEN)
 				{
 					MatchTag(buffer, Asn1Tag.EOC);
 				}
