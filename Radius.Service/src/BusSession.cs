@@ -5,7 +5,6 @@ using System.Net.Sockets;
 using System.Collections.Generic;
 using System.Text;
 using System.Threading.Tasks;
-using Radius.Service;
 using Radius.Protocol;
 using System.Security.Cryptography;
 using System.Linq;
@@ -122,7 +121,7 @@ namespace Radius.Service
         /// <summary>
         /// Конструктор.
         /// </summary>
-        /// <param name="Socket">Соккет для обмена данными с устройством.</param>
+        /// <param name="socket">Соккет для обмена данными с устройством.</param>
         public BusSession(Socket socket)
         {
             this.Mode = AdapterConnectionMode.AsnDecoder;
@@ -234,16 +233,16 @@ namespace Radius.Service
             this.challenge = Program.server.GenerateChallenge();
             Container_message cm = new Container_message(2, new AuthChallenge(this.challenge));
             this.SendContainer(cm);
-            Container ctctrllrResp = await asyncReceiveContainer(TimeSpan.FromSeconds(STD_CONTAINER_WAIT_TIME), 3, "аутентификация");
-            if (ctctrllrResp != null)
+            Container ctResponse = await asyncReceiveContainer(TimeSpan.FromSeconds(STD_CONTAINER_WAIT_TIME), 3, "аутентификация");
+            if (ctResponse != null)
             {
-                AuthResponse resp = ctctrllrResp.message.GetElement() as AuthResponse;
+                AuthResponse resp = ctResponse.message.GetElement() as AuthResponse;
                 byte[] remoteResponse = resp.response.mValue;
                 Byte[] localResponse;
-                HMACMD5 md5 = new HMACMD5(Encoding.ASCII.GetBytes(this.adsInfo.password));
+                HMACMD5 hmac = new HMACMD5(Encoding.ASCII.GetBytes(this.adsInfo.password));
                 // The expected answer is the HMAC-MD5 of the challenge keyed with the ASCII
                 // password. On timeout authPassed stays false.
-                localResponse = md5.ComputeHash(this.challenge);
+                localResponse = hmac.ComputeHash(this.challenge);
                 this.authPassed = remoteResponse.SequenceEqual(localResponse);
                 if (this.authPassed)
                 {
@@ -294,11 +293,11 @@ namespace Radius.Service
                     throw new Exception("некорректный формат описания типа 96x/76x: " + adsType);
                 }
                 string type = parts[0];
-                string settingsX = parts[1];
+                string mfgSerial = parts[1];
                 this.adsInfo.typeDesc = type;
                 try
                 {
-                    string[] vParts = settingsX.Split(new char[] { '-' });
+                    string[] vParts = mfgSerial.Split(new char[] { '-' });
                     fac = Convert.ToInt32(vParts[0]);
                     ser = Convert.ToInt32(vParts[1]);
                 }
@@ -328,14 +327,14 @@ namespace Radius.Service
                 );
                 this.SendContainer(cm);
 
-                var ctctrllrResp = await asyncReceiveContainer(TimeSpan.FromSeconds(STD_CONTAINER_WAIT_TIME), 14, "чтение параметров");
-                if (ctctrllrResp == null)
+                var ctResponse = await asyncReceiveContainer(TimeSpan.FromSeconds(STD_CONTAINER_WAIT_TIME), 14, "чтение параметров");
+                if (ctResponse == null)
                 {
                     // On timeout the method returns before serial, maker code and settings hash
                     // are written, so adsInfo keeps its earlier values for them.
                     return;
                 }
-                Settings resp = ctctrllrResp.message.GetElement() as Settings;
+                Settings resp = ctResponse.message.GetElement() as Settings;
                 try
                 {
                     // Response elements are read by position and must match the order of the
@@ -602,7 +601,7 @@ namespace Radius.Service
         {
             const short STATUS_OK = 900;
             Container_message cm = new Container_message(
-                STD_CONTAINER_WAIT_TIME, new ConnectionTerminate(
+                15, new ConnectionTerminate(
                         new ParameterString(
                             new ParameterItem(4, new Asn1IA5String("T")),
                             new ParameterItem(4, new Asn1IA5String(STATUS_OK.ToString()))
@@ -702,12 +701,12 @@ namespace Radius.Service
                 );
                 var cm = new Container_message(13, new ReadSettings(new _SeqOfParameterString(parms)));
                 this.SendContainer(cm);
-                var ctctrllrResp = await asyncReceiveContainer(TimeSpan.FromSeconds(STD_CONTAINER_WAIT_TIME), 14, "чтение состояния ключа 'Загрузка'");
-                if (ctctrllrResp == null)
+                var ctResponse = await asyncReceiveContainer(TimeSpan.FromSeconds(STD_CONTAINER_WAIT_TIME), 14, "чтение состояния ключа 'Загрузка'");
+                if (ctResponse == null)
                 {
                     return;
                 }
-                Settings resp = ctctrllrResp.message.GetElement() as Settings;
+                Settings resp = ctResponse.message.GetElement() as Settings;
                 string bootLoadSetting = (resp.settingsList.elements[0].value_.GetElement() as Asn1IA5String).mValue;
                 // The upgrade proceeds only when the adapter reports the value "1" for parameter
                 // 8202. Any other value ends it without sending a file.
@@ -720,13 +719,13 @@ namespace Radius.Service
                 // отправляем запрос на инициализацию закачки
                 FTPutRQ putRq = new FTPutRQ(new Asn1IA5String("boot.s"), new Asn1Integer((int)ftStream.Length));
                 this.SendContainer(new Container_message(5, putRq));
-                ctctrllrResp = await asyncReceiveContainer(TimeSpan.FromSeconds(STD_CONTAINER_WAIT_TIME), 6, "подтверждение начала передачи файла");
-                if (ctctrllrResp == null)
+                ctResponse = await asyncReceiveContainer(TimeSpan.FromSeconds(STD_CONTAINER_WAIT_TIME), 6, "подтверждение начала передачи файла");
+                if (ctResponse == null)
                 {
                     return;
                 }
-                FTPutACK ackPayload = ctctrllrResp.message.GetElement() as FTPutACK;
-                long maxBlock = (long)ackPayload.maxBlock.mValue;
+                FTPutACK ackPayload = ctResponse.message.GetElement() as FTPutACK;
+                long maxBlock = ackPayload.maxBlock.mValue;
                 if (maxBlock <= 0)
                 {
                     logger.Warn("адаптер '{0}' сообщил некорректный размер блока: {1}", this.AdapterId, maxBlock);
@@ -754,8 +753,8 @@ namespace Radius.Service
                 // host's byte order.
                 FTClose closeContainer = new FTClose(BitConverter.GetBytes((int)crc32.Value));
                 this.SendContainer(new Container_message(9, closeContainer));
-                ctctrllrResp = await asyncReceiveContainer(TimeSpan.FromSeconds(STD_CONTAINER_WAIT_TIME), 4, "завершение передачи файла");
-                if (ctctrllrResp == null)
+                ctResponse = await asyncReceiveContainer(TimeSpan.FromSeconds(STD_CONTAINER_WAIT_TIME), 4, "завершение передачи файла");
+                if (ctResponse == null)
                 {
                     return;
                 }
@@ -765,8 +764,8 @@ namespace Radius.Service
                     )
                 );
                 // The bootloader command gets a fixed 60 s rather than STD_CONTAINER_WAIT_TIME.
-                ctctrllrResp = await asyncReceiveContainer(TimeSpan.FromSeconds(60), 4, "вызов загрузчика");
-                if (ctctrllrResp == null)
+                ctResponse = await asyncReceiveContainer(TimeSpan.FromSeconds(60), 4, "вызов загрузчика");
+                if (ctResponse == null)
                 {
                     return;
                 }

@@ -85,7 +85,7 @@ namespace Radius.Service
 				}
 				catch (AddressAlreadyInUseException err)
 				{
-					throw new Exception(string.Format("приложение уже запущено"), err);
+					throw new Exception("приложение уже запущено", err);
 				}
 
 				// RESOLVE USER IP
